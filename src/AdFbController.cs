@@ -62,7 +62,7 @@ public class AdFbController : MonoBehaviour
 	}
 
 
-    public void ShowInterstitialVideo(Action<bool> result)
+    public void ShowInterstitialVideo(Action<bool> result = null)
     {
         Debug.LogFormat("<color=#7cf466>[AdFbController]</color> ShowAd");
 

@@ -85,7 +85,7 @@ public class PlayerSkinIcon : MonoBehaviour
         }
         else
         {
-            isSelected = false;
+            this.isSelected = false;
         }
     }
     /// <summary>

@@ -1,0 +1,5 @@
+public enum EPlayerSkin
+{
+    Ball,
+    Cube
+}

@@ -1,0 +1,6 @@
+public enum EScreenType
+{
+    CompleteLevelScreen,
+    FailLevelScreen,
+    PlayerSkinsScreen
+}
