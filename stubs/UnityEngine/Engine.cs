@@ -339,7 +339,11 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            if (!owner.gameObject.activeInHierarchy || routine == null)
+            if (routine == null)
+            {
+                return null;
+            }
+            if (!owner.gameObject.activeInHierarchy)
             {
                 Debug.LogWarning("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
