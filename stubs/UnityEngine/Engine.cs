@@ -94,6 +94,7 @@ namespace UnityEngine
         internal static readonly List<(MonoBehaviour owner, string method, float time)> invokes = new List<(MonoBehaviour, string, float)>();
         static HashSet<(int, int)> touching = new HashSet<(int, int)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+        static MethodInfo[] loadMethods;
         internal static Action<bool> paused;
         internal static event Action<float> Ticked;
         internal static event Action Restarted;
@@ -158,10 +159,10 @@ namespace UnityEngine
             {
                 Wake(root);
             }
-            var loadMethods = AppDomain.CurrentDomain.GetAssemblies()
+            loadMethods ??= AppDomain.CurrentDomain.GetAssemblies()
                 .Where(a => a.GetReferencedAssemblies().Any(n => n.Name == typeof(Engine).Assembly.GetName().Name))
                 .SelectMany(a => a.GetTypes()).SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                .Where(m => m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute)));
+                .Where(m => m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute))).ToArray();
             foreach (var method in loadMethods)
             {
                 method.Invoke(null, null);
@@ -258,7 +259,7 @@ namespace UnityEngine
 
         internal static T Clone<T>(T original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation) where T : Object
         {
-            var source = original as GameObject ?? (original as Component).gameObject;
+            var source = (GameObject)(Object)original;
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             var copies = new List<(Component from, Component to)>();
             GameObject CopyTree(GameObject from)
@@ -334,7 +335,7 @@ namespace UnityEngine
                 live.AddRange(all);
                 Wake(clone);
             }
-            return original is GameObject ? (T)(Object)clone : (T)map[original];
+            return (T)(Object)clone;
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
