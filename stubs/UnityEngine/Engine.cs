@@ -312,7 +312,7 @@ namespace UnityEngine
                 for (var t = from.GetType(); t != typeof(Component); t = t.BaseType)
                 {
                     var fields = t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized && !f.IsInitOnly);
+                        .Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly);
                     foreach (var field in fields)
                     {
                         field.SetValue(to, Remap(field.GetValue(from)));
