@@ -16,6 +16,7 @@ public class AdFbController : MonoBehaviour
     private string PlacementId => placementIdAndroid;
 
     private InterstitialAd interstitialAd;
+    private InterstitialAd shownAd;
     private bool isLoaded;
     private bool didClose;
     private bool adIsViewed;
@@ -92,6 +93,7 @@ public class AdFbController : MonoBehaviour
             return;
         
         Debug.LogFormat("<color=#7cf466>[AdFbController]</color> Loading rewardedVideo ad... PlacementId: " + this.PlacementId);
+        this.interstitialAd?.Dispose();
         this.interstitialAd = new InterstitialAd(PlacementId);
 
         // Register OnLoad handler
@@ -148,10 +150,10 @@ public class AdFbController : MonoBehaviour
         }
 
         this.didClose = true;
-        if (this.interstitialAd != null)
+        if (this.shownAd != null)
         {
-            this.interstitialAd.Dispose();
-            this.interstitialAd = null;
+            this.shownAd.Dispose();
+            this.shownAd = null;
         }
 
         Analytic.Instance.InterstitialVideoShown();
@@ -188,7 +190,9 @@ public class AdFbController : MonoBehaviour
         {
             Debug.LogFormat("<color=#7cf466>[AdFbController]</color> Interstitial video loaded and start");
             this.isLoaded = false;
-            this.interstitialAd.Show();
+            this.shownAd = this.interstitialAd;
+            this.interstitialAd = null;
+            this.shownAd.Show();
         }
         else
         {
@@ -207,6 +211,7 @@ public class AdFbController : MonoBehaviour
         if (this.interstitialAd != null) {
             this.interstitialAd.Dispose();
         }
+        this.shownAd?.Dispose();
 
         Debug.LogFormat("<color=#7cf466>[AdFbController]</color> InterstitialVideoAd was destroyed!");
     }

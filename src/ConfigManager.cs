@@ -35,7 +35,7 @@ public class ConfigManager : MonoBehaviour
     
     private void FetchRemote()
     {
-        ConfigData.PlayerMovementSpeed = RemoteSettings.GetFloat(GameConstants.PlayerMovementSpeedKey, 1.0f);
+        ConfigData.PlayerMovementSpeed = RemoteSettings.GetFloat(GameConstants.PlayerMovementSpeedKey, ConfigData.PlayerMovementSpeed);
 		
         int remoteConfigVersion = RemoteSettings.GetInt(GameConstants.ConfigVersionKey, 0);
         int localConfigVersion = PlayerPrefs.GetInt(GameConstants.ConfigVersionKey, -1);

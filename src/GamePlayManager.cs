@@ -214,7 +214,10 @@ public class GamePlayManager : MonoBehaviour
                 break;
         } 
 
-        ScreensManager.Instance.GameHUD.ShowCompliment(cheer);
+        if (res)
+        {
+            ScreensManager.Instance.GameHUD.ShowCompliment(cheer);
+        }
 
         return res;
     }

@@ -57,6 +57,8 @@ public class Obstacle1 : GenericObstacle
             timeToWait = conf.D;
             waitMin = conf.E;
             waitMax = conf.F;
+            pt1.localPosition = Vector3.right * retractedDistance;
+            pt2.localPosition = Vector3.left * retractedDistance;
         }
         return conf;
     }

@@ -109,7 +109,7 @@ public class PlayerSkinIcon : MonoBehaviour
     {
         isSelected = value;
         // A selected icon always shows full color, even over the disabled tint.
-        iconImage.color = Color.white;
+        iconImage.color = value || isEnabled ? Color.white : disableIconColor;
         if (value)
         {
             bgOutImage.gameObject.SetActive(true);

@@ -3,6 +3,7 @@ using UnityEngine;
 public class SoundManager : MonoBehaviour
 {
     [SerializeField] AudioSource sfxAudioSource;
+    [SerializeField] AudioSource musicAudioSource;
     [SerializeField] AudioSettings audioSettings;
 
     public static SoundManager Instance { get; private set; }
@@ -41,7 +42,7 @@ public class SoundManager : MonoBehaviour
     public void MisicMute(bool isMute)
     {
         GameData.Instance.SaveMusicIsOn(!isMute);
-        sfxAudioSource.mute = isMute;
+        musicAudioSource.mute = isMute;
     }
 
     public void SfxMute(bool isMute)

@@ -150,6 +150,9 @@ public class JobTests : GameTest
         Assert.True(Shown<AudioSource>().mute);
         Assert.Contains("OnSoundBtnClick: [SoundOn]", Run("click OnSoundBtnClick"));
         Assert.False(Shown<AudioSource>().mute);
+        SoundManager.Instance.MisicMute(true);
+        Assert.False(Shown<AudioSource>().mute);
+        Assert.False(Data.GetMusicIsOn());
     }
 
     [Fact]
@@ -322,6 +325,16 @@ public class JobTests : GameTest
         Assert.False(AdFbController.Instance.IsAdReady);
         Run("wait 0.6");
         Assert.True(AdFbController.Instance.IsAdReady);
+
+        // The user clicks the shown interstitial: the next ad loads while it shows and stays after its close.
+        var ad = (AudienceNetwork.InterstitialAd)typeof(AdFbController)
+            .GetField("interstitialAd", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(AdFbController.Instance);
+        var impression = ad.InterstitialAdWillLogImpression;
+        ad.InterstitialAdWillLogImpression = () => { impression(); ad.InterstitialAdDidClick(); };
+        var shown = new List<bool>();
+        AdFbController.Instance.ShowInterstitialVideo(shown.Add);
+        AdFbController.Instance.ShowInterstitialVideo(shown.Add);
+        Assert.Equal(new[] { true, true }, shown);
 
         var results = new List<bool>();
         AdUnityController.Instance.ShowRewardedVideo(results.Add);
