@@ -34,8 +34,7 @@ public class AdFbController : MonoBehaviour
     {
         get
         {
-            bool needPeriod = true;
-            return this.IsAdReady && this.isInterstitionPeriodEnd == needPeriod; //consider period control
+            return this.IsAdReady && this.isInterstitionPeriodEnd; //consider period control
         }
     }
 

@@ -18,8 +18,7 @@ public class AdUnityController : MonoBehaviour
     {
         get
         {
-            bool needPeriod = true;
-            return this.IsInterstitialVideoAvailable() && this.isInterstitionPeriodEnd == needPeriod; //consider period control
+            return this.IsInterstitialVideoAvailable() && this.isInterstitionPeriodEnd; //consider period control
         }
     }
 

@@ -88,7 +88,6 @@ public class Analytic : MonoBehaviour
         if(FB.IsInitialized)
         {
             var parameters = new Dictionary<string, object>();
-            var data = GameData.Instance;
             parameters.Add("score", score);
             
             FB.LogAppEvent(

@@ -29,8 +29,6 @@ public class AudioSettings : ScriptableObject
 
     public SfxData GetSfxData(ESfxType sfxType)
     {
-        var sfx = sfxList.Find(x => x.sfxType == sfxType);
-
-        return sfx;
+        return sfxList.Find(x => x.sfxType == sfxType);
     }
 }

@@ -125,8 +125,7 @@ public class ConfigManager : MonoBehaviour
         string filePath = Path.Combine(Application.persistentDataPath, filename);
         if (!File.Exists(filePath)) return null;
 
-        var file = File.ReadAllText(filePath);
-        return file;
+        return File.ReadAllText(filePath);
     }
 
     private bool ApplyConfigFromText(string text)

@@ -50,7 +50,7 @@ public class FailLevelScreen : ScreenBase
             recordTitleText.gameObject.SetActive(false);
             recordValueText.gameObject.SetActive(false);
         }
-        int progress = (int)( (float)PlayerControl.Instance.CurrentStep / (float)GamePlayManager.Instance.CurrentCheckpointsNumber * 100f );
+        int progress = (int)( (float)PlayerControl.Instance.CurrentStep / GamePlayManager.Instance.CurrentCheckpointsNumber * 100f );
         levelProgressText.text = string.Format(I2.Loc.LocalizationManager.GetTranslation("screen.faillevel.progress"), progress);
 
         if (AdUnityController.Instance.IsRewardVideoAvailable())

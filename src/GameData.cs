@@ -71,27 +71,23 @@ public class GameData
 
     public void SaveSfxIsOn(bool isOn)
     {
-        int num = isOn ? 1 : 0;
-        PlayerPrefs.SetInt(Constants.PPF_SFX_ISON_KEY, num);
+        PlayerPrefs.SetInt(Constants.PPF_SFX_ISON_KEY, isOn ? 1 : 0);
     }
 
     public bool GetSfxIsOn()
     {
         int val = PlayerPrefs.GetInt(Constants.PPF_SFX_ISON_KEY, 1);
-        bool res = val == 0 ? false : true;
-        return res;
+        return val != 0;
     }
 
     public void SaveMusicIsOn(bool isOn)
     {
-        int num = isOn ? 1 : 0;
-        PlayerPrefs.SetInt(Constants.PPF_MUSIK_ISON_KEY, num);
+        PlayerPrefs.SetInt(Constants.PPF_MUSIK_ISON_KEY, isOn ? 1 : 0);
     }
 
     public bool GetMusicIsOn()
     {
         int val = PlayerPrefs.GetInt(Constants.PPF_MUSIK_ISON_KEY, 1);
-        bool res = val == 0 ? false : true;
-        return res;
+        return val != 0;
     }
 }

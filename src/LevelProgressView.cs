@@ -34,7 +34,7 @@ public class LevelProgressView : MonoBehaviour
     public void UpdateLevelProgress()
     {
        // Fill is the fraction of checkpoints passed, e.g. step 3 of 12 checkpoints gives 0.25.
-       progressValueImage.fillAmount = (float)PlayerControl.Instance.CurrentStep / (float)GamePlayManager.Instance.CurrentCheckpointsNumber;
+       progressValueImage.fillAmount = (float)PlayerControl.Instance.CurrentStep / GamePlayManager.Instance.CurrentCheckpointsNumber;
     }
     #endregion
 

@@ -36,12 +36,12 @@ public class Obstacle1 : GenericObstacle
         while (true)
         {
             yield return new WaitForSeconds(Random.Range(waitMin, waitMax));
-            var st1 = pt1.DOLocalMove(Vector3.zero, timeToSqueze).SetEase(Ease.OutBounce);
-            var st2 = pt2.DOLocalMove(Vector3.zero, timeToSqueze).SetEase(Ease.OutBounce);
+            pt1.DOLocalMove(Vector3.zero, timeToSqueze).SetEase(Ease.OutBounce);
+            pt2.DOLocalMove(Vector3.zero, timeToSqueze).SetEase(Ease.OutBounce);
             yield return new WaitForSeconds(timeToSqueze);
             yield return new WaitForSeconds(timeToWait); 
-            var rt1 = pt1.DOLocalMove(Vector3.right * retractedDistance, timeToRetract);
-            var rt2 = pt2.DOLocalMove(Vector3.left * retractedDistance, timeToRetract);
+            pt1.DOLocalMove(Vector3.right * retractedDistance, timeToRetract);
+            pt2.DOLocalMove(Vector3.left * retractedDistance, timeToRetract);
             yield return new WaitForSeconds(timeToRetract);
         }
     }

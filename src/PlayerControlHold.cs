@@ -161,7 +161,7 @@ public class PlayerControlHold : PlayerControl
 		stepDistance = gamePlay.CurrentConfig.CheckPointBaseDistance;
 		GamePlayManager.Instance.canMove = true;
 		playerColorPreset = StyleManager.Instance.CurrentStyle.playerColor;
-		Debug.LogFormat("<color=cyan>{0}{1}</color>", new object[] { "[PCH] RewardAdVideoWatched = ", GameData.Instance.RewardAdWatched });
+		Debug.LogFormat("<color=cyan>{0}{1}</color>", "[PCH] RewardAdVideoWatched = ", GameData.Instance.RewardAdWatched);
 		if (GameData.Instance.RewardAdWatched)
 		{
 			EnableGodMode();
