@@ -82,12 +82,12 @@ public class GameData
 
     public void SaveMusicIsOn(bool isOn)
     {
-        PlayerPrefs.SetInt(Constants.PPF_MUSIK_ISON_KEY, isOn ? 1 : 0);
+        PlayerPrefs.SetInt(Constants.PPF_MUSIC_ISON_KEY, isOn ? 1 : 0);
     }
 
     public bool GetMusicIsOn()
     {
-        int val = PlayerPrefs.GetInt(Constants.PPF_MUSIK_ISON_KEY, 1);
+        int val = PlayerPrefs.GetInt(Constants.PPF_MUSIC_ISON_KEY, 1);
         return val != 0;
     }
 }

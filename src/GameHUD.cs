@@ -59,10 +59,10 @@ public class GameHUD : ScreenBase
     /// The progress bar reads the step from PlayerControl, so the player's step must already be
     /// advanced when this is called.
     /// </summary>
-    public void OnPlayerNextStepSuccess(int step, int addedScroresValue)
+    public void OnPlayerNextStepSuccess(int step, int addedScoresValue)
     {
         levelProgressView.UpdateLevelProgress();
-        UpdateCurrentScoreAnimText(addedScroresValue);
+        UpdateCurrentScoreAnimText(addedScoresValue);
     }
 
     public void UpdateCurrentScoreText()
@@ -82,10 +82,10 @@ public class GameHUD : ScreenBase
         }
     }
 
-    private void UpdateCurrentScoreAnimText(int addedScroresValue)
+    private void UpdateCurrentScoreAnimText(int addedScoresValue)
     {
         currentScoreText.text = GameData.Instance.CurrentScore.ToString();
-        PlayAddedScores(addedScroresValue);
+        PlayAddedScores(addedScoresValue);
     }
 
     private void ShowHudComponentsForLevelStart()
@@ -104,12 +104,12 @@ public class GameHUD : ScreenBase
         }
     }
 
-    private void PlayAddedScores(int addedScroresValue)
+    private void PlayAddedScores(int addedScoresValue)
     {
         // A pool named "Scores" must be registered in PoolManager.Pools, or this lookup fails.
         AddedScoresView addedScores = PoolManager.Pools["Scores"].Spawn(addedScoresPrefab, addedScoresSpawnPoint).GetComponent<AddedScoresView>();
         addedScores.gameObject.transform.localPosition = addedScoresSpawnPoint.localPosition;
-        addedScores.Scores = addedScroresValue;
+        addedScores.Scores = addedScoresValue;
     }
     
     public void ShowCompliment(string compliment)

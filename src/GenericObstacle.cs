@@ -62,7 +62,7 @@ public class GenericObstacle : MonoBehaviour
         return conf;
     }
 
-    internal virtual void RemoveDebries()
+    internal virtual void RemoveDebris()
     {
         if (smallBalls)
         {

@@ -71,7 +71,7 @@ public class ObstaclePlacer : MonoBehaviour
         foreach (var view in obstacles)
         {
             prefabPool.Despawn(view.objView);
-            view.objView.GetComponent<GenericObstacle>().RemoveDebries();
+            view.objView.GetComponent<GenericObstacle>().RemoveDebris();
         }
         obstacles.Clear();
     }

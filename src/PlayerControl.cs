@@ -64,7 +64,7 @@ public class PlayerControl : MonoBehaviour
         pathSpline = gamePlay.CurrentPath;
         isOnStartGamePlay = true;
         SpawnToStep(0);
-        StartCoroutine(PlayIdleIdleAnimWithDelay());
+        StartCoroutine(PlayIdleAnimWithDelay());
     }
 
     public virtual void DisableGodMode() { }
@@ -92,10 +92,10 @@ public class PlayerControl : MonoBehaviour
         ShowSmallBalls(false);
         isOnStartGamePlay = true;
         SpawnToStep(currentStep);
-        StartCoroutine(PlayIdleIdleAnimWithDelay());
+        StartCoroutine(PlayIdleAnimWithDelay());
     }
 
-    IEnumerator PlayIdleIdleAnimWithDelay()
+    IEnumerator PlayIdleAnimWithDelay()
     {
         while (true)
         {
@@ -117,7 +117,7 @@ public class PlayerControl : MonoBehaviour
         }
         var skin = viewSettings.GetPlayerSkinData(playerSkinType);
         currentPlayerSkin = Instantiate(skin.skinPrefab, root.transform, false);
-        currentPlayerSkin.transform.localPosition = new Vector3(0f, 0f, 0f);
+        currentPlayerSkin.transform.localPosition = Vector3.zero;
         currentPlayerSkin.transform.localScale = Vector3.one * 0.4f;
         interactor = currentPlayerSkin.GetComponentInChildren<Interactor>();
         idleDoAnim = currentPlayerSkin.GetComponentInChildren<DOTweenAnimation>();

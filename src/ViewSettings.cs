@@ -36,8 +36,8 @@ public class ViewSettings : ScriptableObject
     public ViewData GetViewSettingsByLevel(int level)
     {
         int idx = 0;
-        var reminder = level % 2;
-        if (reminder == 0)
+        var remainder = level % 2;
+        if (remainder == 0)
         {
             idx = 1;
         }
