@@ -7,8 +7,8 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>One test for each job of the game, played through the example's scene and commands.</summary>
-public class JobTests : GameTest
+/// <summary>One test for each feature of the game, played through the example's scene and commands.</summary>
+public class FeatureTests : GameTest
 {
     [Fact]
     public void StartShowsTheLevelWithItsPathCheckpointsObstaclesAndStyle()
